@@ -16,14 +16,14 @@ public class ObjectInfoBean
         MemoryStream ms = new MemoryStream();
         x.Serialize(ms, this);
         ms.Close();
-        return Encoding.ASCII.GetString(ms.ToArray());
+        return Encoding.UTF8.GetString(ms.ToArray());
     }
 
 
     public static ObjectInfoBean DeSerializeFromXml(String xml)
     {
         XmlSerializer x = new XmlSerializer(typeof(ObjectInfoBean));
-        MemoryStream ms = new MemoryStream(Encoding.Default.GetBytes(xml));
+        MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(xml));
         ObjectInfoBean o = (ObjectInfoBean)x.Deserialize(ms);
         return o;
     }
