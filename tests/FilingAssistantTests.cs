@@ -43,6 +43,13 @@ public class ServerStandIn : IDisposable
         return Path.Combine(Store, "anna", "Eingang", Path.Combine(names));
     }
 
+    public long Create(String name, bool folder)
+    {
+        String sessionId = Api.SessionClient(Url).login("anna", "geheim");
+        PropertyMap config = Api.FilingAssistantClient(Url).config(new config() { arg0 = new ConfigRequest() { sessionId = sessionId } }).@return.config;
+        return Api.ObjectClient(Url).create(sessionId, Api.Map(Api.Entry("parent", config.GetLong("target", 0)), Api.Entry("name", name), Api.Entry("folder", folder)));
+    }
+
     public void Dispose()
     {
         process.Kill();
@@ -92,9 +99,7 @@ public class FilingAssistantTests : IClassFixture<ServerStandIn>
     [Fact]
     public void LoginAndConfigGiveTheTargetFolder()
     {
-        String sessionId = Api.SessionClient(server.Url).login("anna", "geheim");
-        PropertyMap config = Api.FilingAssistantClient(server.Url).config(new config() { arg0 = new ConfigRequest() { sessionId = sessionId } }).@return.config;
-        Api.ObjectClient(server.Url).create(sessionId, Api.Map(Api.Entry("parent", config.GetLong("target", 0)), Api.Entry("name", "Akten"), Api.Entry("folder", true)));
+        server.Create("Akten", true);
         Assert.True(Directory.Exists(server.Inbox("Akten")));
     }
 
@@ -190,9 +195,7 @@ public class FilingAssistantTests : IClassFixture<ServerStandIn>
     [Fact]
     public void RemoteCallerSendsTheFileAsTheObjectsContent()
     {
-        String sessionId = Api.SessionClient(server.Url).login("anna", "geheim");
-        long target = Api.FilingAssistantClient(server.Url).config(new config() { arg0 = new ConfigRequest() { sessionId = sessionId } }).@return.config.GetLong("target", 0);
-        long objectId = Api.ObjectClient(server.Url).create(sessionId, Api.Map(Api.Entry("parent", target), Api.Entry("name", "Bericht.txt"), Api.Entry("folder", false)));
+        long objectId = server.Create("Bericht.txt", false);
         String file = Path.Combine(server.Store, "Übersicht.txt");
         File.WriteAllText(file, "Inhalt ä");
         using (DropTarget window = Open("geheim"))
