@@ -115,6 +115,7 @@ namespace FilingAssistant
             }
             try
             {
+                VelritoApi.Object client = Api.ObjectClient(server);
                 using (FileStream stream = File.OpenRead(item.ItemPath))
                 {
                     int read;
@@ -123,7 +124,7 @@ namespace FilingAssistant
                         byte[] chunk = new byte[ChunkSize];
                         read = stream.Read(chunk, 0, ChunkSize);
                         System.Array.Resize(ref chunk, read);
-                        Api.ObjectClient(server).upload(sessionId, item.ObjectId, item.Written, chunk);
+                        client.upload(sessionId, item.ObjectId, item.Written, chunk);
                         item.Written += read;
                         item.recalculateProgress(this);
                     } while (read == ChunkSize);
