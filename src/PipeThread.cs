@@ -33,9 +33,12 @@ public class PipeThread
                 }
             }
         }
-        catch(Exception) {
+        catch(AddressAlreadyInUseException) {
             MessageBox.Show("Der Ablageassistent ist bereits gestartet, beende...");
             Application.Exit();
+        }
+        catch(Exception ex) {
+            MessageBox.Show(ex.Message);
         }
         
     }
