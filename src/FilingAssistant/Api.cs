@@ -1,6 +1,4 @@
 using System;
-using System.Windows.Forms;
-using System.Net.Security;
 using FilingAssistant.VelritoApi;
 
 namespace FilingAssistant

@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.IO;
-using System.ServiceModel;
-
-using System.Xml.Xsl;
 using System.Globalization;
 
 namespace FilingAssistant
@@ -19,8 +16,8 @@ namespace FilingAssistant
             Directory.CreateDirectory(workingDir);
             Directory.SetCurrentDirectory(workingDir);
 
-            String language = System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag;
-            String shortLang = System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
+            String language = CultureInfo.CurrentCulture.IetfLanguageTag;
+            String shortLang = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
 
             acceptLanguage = language + "," + shortLang + ";q=0.8";
             if (!"en-US".Equals(language)) {

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using System.ServiceModel;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.CodeDom.Compiler;
