@@ -24,8 +24,7 @@ public class ObjectInfoBean
     {
         XmlSerializer x = new XmlSerializer(typeof(ObjectInfoBean));
         MemoryStream ms = new MemoryStream(Encoding.UTF8.GetBytes(xml));
-        ObjectInfoBean o = (ObjectInfoBean)x.Deserialize(ms);
-        return o;
+        return (ObjectInfoBean)x.Deserialize(ms);
     }
 
     public ObjectInfoBean()

@@ -39,8 +39,7 @@ namespace FilingAssistant
         {
             if (initFileLength == -1)
             {
-                FileInfo i = new FileInfo(ItemPath);
-                Length = i.Length;
+                Length = new FileInfo(ItemPath).Length;
             }
             else
             {
